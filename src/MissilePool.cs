@@ -37,9 +37,9 @@ public class MissilePool : MonoBehaviour
         Quaternion rotation = taxi.transform.rotation;
 
         // Rotates the local offset (missileOffsetX, missileOffsetY) by the taxi's z angle in
-        // radians. At 0 degrees the spawn point is 3 right and 1 up; at 90 degrees it is 1 right
+        // radians. At 0 degrees the spawn point is 3 right and 1 up; at 90 degrees it is 1 left
         // and 3 up.
-        float mx = missileOffsetX * Mathf.Cos(((rotation.eulerAngles.z * 2 * Mathf.PI) / 360)) + missileOffsetY * Mathf.Sin(((rotation.eulerAngles.z * 2 * Mathf.PI) / 360));
+        float mx = missileOffsetX * Mathf.Cos(((rotation.eulerAngles.z * 2 * Mathf.PI) / 360)) - missileOffsetY * Mathf.Sin(((rotation.eulerAngles.z * 2 * Mathf.PI) / 360));
         float my = missileOffsetX * Mathf.Sin(((rotation.eulerAngles.z * 2 * Mathf.PI) / 360)) + missileOffsetY * Mathf.Cos(((rotation.eulerAngles.z * 2 * Mathf.PI) / 360));
 
         Vector3 p = new Vector3(taxi.transform.position.x + mx, taxi.transform.position.y + my, 0);
