@@ -551,10 +551,9 @@ public class GameControl : MonoBehaviour
         isRescueUsed = true;
 
         PolicePool.singleton.ClearAllPolice();
-        arrestedBgWithWatchVideoButton.SetActive(false);
+        arrestedBg.SetActive(false);
         
-        // Resumes the game. The arrested panel used by Arrested is a separate object and is not
-        // hidden here.
+        // Resumes the game under the arrested panel that Arrested showed, now hidden.
         Time.timeScale = timeScale;
     }
 
