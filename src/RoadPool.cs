@@ -118,7 +118,7 @@ public class RoadPool : MonoBehaviour
 					roads[i] = Instantiate(roadPrefabs[roadIndexINext], roadPositionI, Quaternion.identity);
 				}
 
-				if (runMode == 2 && roadIndexFlag < roadIndexes.Length)
+				if ((runMode == 1 || runMode == 2) && roadIndexFlag < roadIndexes.Length)
 				{
 					int roadIndexTemp = roadIndexes[roadIndexFlag];
 					roadIndexFlag += 1;
@@ -140,8 +140,16 @@ public class RoadPool : MonoBehaviour
 			currentRoadIndexTemp = roadIndexNext;
 		}
 
+		// The generated indexes are added to the game as mode 2 adds the predefined ones, going on
+		// after the pieces already placed.
 		if (generatedRoadIndexesToGen.Length == length)
 		{
+			roadIndexes = new int[length];
+			for (int j = 0; j < length; j++)
+			{
+				roadIndexes[j] = Convert.ToInt32(generatedRoadIndexesToGen.Substring(j, 1), 16);
+			}
+			roadIndexFlag = roadPoolSize;
 		}
 	}
 
