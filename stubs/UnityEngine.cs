@@ -376,15 +376,25 @@ namespace UnityEngine
             }
             if (ca.isTrigger || cb.isTrigger)
             {
-                a.components.ToList().ForEach(c => Call(c, "OnTriggerEnter2D", cb));
-                b.components.ToList().ForEach(c => Call(c, "OnTriggerEnter2D", ca));
+                Send(a, "OnTriggerEnter2D", cb);
+                Send(b, "OnTriggerEnter2D", ca);
                 return true;
             }
             Vector2 va = a.GetComponent<Rigidbody2D>()?.velocity ?? default, vb = b.GetComponent<Rigidbody2D>()?.velocity ?? default;
             Vector2 v = speed.HasValue ? new Vector2(0, speed.Value) : va - vb;
-            a.components.ToList().ForEach(c => Call(c, "OnCollisionEnter2D", new Collision2D { relativeVelocity = v }));
-            b.components.ToList().ForEach(c => Call(c, "OnCollisionEnter2D", new Collision2D { relativeVelocity = v * -1 }));
+            Send(a, "OnCollisionEnter2D", new Collision2D { relativeVelocity = v });
+            Send(b, "OnCollisionEnter2D", new Collision2D { relativeVelocity = v * -1 });
             return true;
+        }
+
+        /// <summary>A contact comes after the Start of what it touches, as in a physics step.</summary>
+        static void Send(GameObject go, string message, object arg)
+        {
+            foreach (Component c in go.components.ToList())
+            {
+                Update(c, null);
+                Call(c, message, arg);
+            }
         }
     }
 
