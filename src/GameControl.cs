@@ -490,7 +490,7 @@ public class GameControl : MonoBehaviour
         }
         else
         {
-            upAmountText.text = upAmount.ToString();
+            upAmountText.text = upAmount > 1 ? upAmount.ToString() : string.Empty;
         }
     }
 
@@ -527,7 +527,7 @@ public class GameControl : MonoBehaviour
         }
         else
         {
-            missileAmountText.text = missileAmount.ToString();
+            missileAmountText.text = missileAmount > 1 ? missileAmount.ToString() : string.Empty;
         }
     }
 
