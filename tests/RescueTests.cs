@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -14,6 +15,12 @@ public class RescueTests : GameTest
         Assert.True(Find("ArrestedPanel").activeSelf);
     }
 
+    static void AssertReleased()
+    {
+        Assert.False(Find("ArrestedPanel").activeSelf);
+        Assert.Equal(1, Time.timeScale);
+    }
+
     [Fact]
     public void TwoCoinsReleaseTheCarPlaceThePoliceBehindAndResume()
     {
@@ -24,11 +31,47 @@ public class RescueTests : GameTest
         Run("tap GameControl GameRescueByMoney");
 
         Assert.Equal(0, LevelData.singleton.GetCoins());
-        Assert.False(Find("ArrestedPanel").activeSelf);
-        Assert.Equal(1, Time.timeScale);
+        AssertReleased();
         Engine.Frame();
         var police = SceneManager.GetActiveScene().GetRootGameObjects().Where(o => o.name == "Police(Clone)");
         Assert.Equal(5, police.Count());
         Assert.All(police, p => Assert.True(p.transform.position.x <= Find("Car").transform.position.x - 15));
+    }
+
+    [Fact]
+    public void ShortOfCoinsThePurchasePanelOffersCoinsAtTheirPrice()
+    {
+        Play();
+        Arrest();
+        Run("tap GameControl GameRescueByMoney");
+        Assert.True(Find("PurchasePanel").activeSelf);
+        Assert.Equal("Buy 24 coins.($0.99)", Get<Text>("PurchasePanel").text);
+        Assert.True(Find("ArrestedPanel").activeSelf);
+    }
+
+    [Fact]
+    public void ARewardedVideoReleasesTheCar()
+    {
+        Play();
+        Arrest();
+        Run("tap GameControl GameRescueByWatchMovie");
+        Assert.Contains("ad shown: reward video", Printed());
+        AssertReleased();
+    }
+
+    [Fact]
+    public void BoughtCoinsArriveOnlyWhenTheStorePays()
+    {
+        Play();
+        Run("wait 0.04", "tap PurchasePanel SetActive true", "tap GameControl PurchaseStart");
+        Assert.Contains("OnPurchaseFailed", Printed());
+        Assert.Equal(0, LevelData.singleton.GetCoins());
+        Assert.True(Find("PurchasePanel").activeSelf);
+
+        UnityPurchasing.PayForTest(true);
+        Run("tap GameControl PurchaseStart");
+        Assert.Equal(24, LevelData.singleton.GetCoins());
+        Assert.Equal("x24", Get<Text>("CoinText").text);
+        Assert.False(Find("PurchasePanel").activeSelf);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -22,5 +23,19 @@ public class RoadTests : GameTest
         Engine.Frame();
 
         Assert.Equal(new[] { 186, 223.2, 260.4, 297.6, 334.8 }, Roads().Select(o => Math.Round(o.transform.position.x, 1)));
+    }
+
+    [Fact]
+    public void AHigherPieceFollowsALowerOneOnlyBetweenSlopes()
+    {
+        Play();
+        var pool = RoadPool.singleton;
+        var indexes = (int[])typeof(RoadPool).GetField("roadIndexes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pool);
+        Assert.Equal(200, indexes.Length);
+        for (int i = pool.roadPoolSize; i < indexes.Length; i++)
+        {
+            int last = indexes[i - 1], next = indexes[i];
+            Assert.True(pool.beginHigh[next] <= pool.endHigh[last] || last is 1 or 2 && next is 1 or 2, last + " then " + next);
+        }
     }
 }
