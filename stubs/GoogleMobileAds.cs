@@ -19,10 +19,7 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message { get; set; }
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     public class Reward : EventArgs
     {
@@ -30,15 +27,14 @@ namespace GoogleMobileAds.Api
         public double Amount { get; set; }
     }
 
-    public class InterstitialAd
+    /// <summary>What both kinds of ad share: loading at once, and showing once loaded.</summary>
+    public abstract class LoadableAd
     {
         bool loaded;
         public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
-        public InterstitialAd(string adUnitId) { }
-
-        public void LoadAd(AdRequest request)
+        protected void Load()
         {
             loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
@@ -46,48 +42,43 @@ namespace GoogleMobileAds.Api
 
         public bool IsLoaded() => loaded;
 
-        public void Show()
+        protected void Show(string kind, Action playing)
         {
             if (loaded)
             {
                 loaded = false;
-                Debug.Log("ad shown: interstitial");
+                Debug.Log("ad shown: " + kind);
                 OnAdOpening?.Invoke(this, EventArgs.Empty);
+                playing();
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
             }
         }
+    }
 
-        public void Destroy() => loaded = false;
+    public class InterstitialAd : LoadableAd
+    {
+        public InterstitialAd(string adUnitId) { }
+
+        public void LoadAd(AdRequest request) => Load();
+
+        public void Show() => Show("interstitial", () => { });
+
+        public void Destroy() { }
     }
 
     /// <summary>One shared reward video, as the SDK hands out.</summary>
-    public class RewardBasedVideoAd
+    public class RewardBasedVideoAd : LoadableAd
     {
-        bool loaded;
         public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
-        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdStarted, OnAdClosed, OnAdLeavingApplication;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
 
-        public void LoadAd(AdRequest request, string adUnitId)
-        {
-            loaded = true;
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
-        }
+        public void LoadAd(AdRequest request, string adUnitId) => Load();
 
-        public bool IsLoaded() => loaded;
-
-        public void Show()
+        public void Show() => Show("reward video", () =>
         {
-            if (loaded)
-            {
-                loaded = false;
-                Debug.Log("ad shown: reward video");
-                OnAdOpening?.Invoke(this, EventArgs.Empty);
-                OnAdStarted?.Invoke(this, EventArgs.Empty);
-                OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
-                OnAdClosed?.Invoke(this, EventArgs.Empty);
-            }
-        }
+            OnAdStarted?.Invoke(this, EventArgs.Empty);
+            OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
+        });
     }
 }

@@ -68,7 +68,6 @@ namespace UnityEngine
         internal bool inScene;
         public bool activeSelf { get; internal set; } = true;
         public Transform transform { get; private set; }
-        public GameObject gameObject => this;
 
         /// <summary>A new object joins the scene being built or played.</summary>
         public GameObject(string name) : this(name, true)
@@ -207,7 +206,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a method by name, private ones too, when the component has it.</summary>
-        public static bool Call(Component c, string name, object arg = null)
+        internal static bool Call(Component c, string name, object arg = null)
         {
             Type type = c.GetType();
             if (!methods.TryGetValue((type, name), out MethodInfo m))
@@ -494,14 +493,12 @@ namespace UnityEngine
         public static Vector2 operator *(Vector2 a, float f) => new Vector2(a.x * f, a.y * f);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-        public override string ToString() => $"({x:0.00}, {y:0.00})";
     }
 
     public struct Vector3
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
 
     /// <summary>A turn about z only, which is all a 2D game needs.</summary>
