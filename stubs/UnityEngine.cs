@@ -169,7 +169,7 @@ namespace UnityEngine
     /// <summary>The host's side of the engine: scene builders, frames and contacts.</summary>
     public static class Engine
     {
-        public const float FrameTime = 0.02f;
+        internal const float FrameTime = 0.02f;
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Object> destroys = new List<Object>();
         internal static List<(float due, MonoBehaviour owner, string method)> invokes = new List<(float, MonoBehaviour, string)>();
@@ -206,30 +206,25 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a method by name, private ones too, when the component has it.</summary>
-        internal static bool Call(Component c, string name, object arg = null)
+        internal static void Call(Component c, string name, object arg = null)
         {
             Type type = c.GetType();
             if (!methods.TryGetValue((type, name), out MethodInfo m))
             {
                 m = methods[(type, name)] = type.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             }
-            if (m == null)
-            {
-                return false;
-            }
             try
             {
-                m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg });
+                m?.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg });
             }
             catch (TargetInvocationException e)
             {
                 Debug.Log(e.InnerException);
             }
-            return true;
         }
 
         static IEnumerable<Component> Running() =>
-            objects.ToList().Where(o => o.activeSelf && !o.destroyed).SelectMany(o => o.components.ToList()).Where(c => c.enabledNow && !c.destroyed);
+            objects.ToList().Where(o => o.activeSelf).SelectMany(o => o.components.ToList()).Where(c => c.enabledNow);
 
         static void Update(Component c, string name)
         {
@@ -238,7 +233,7 @@ namespace UnityEngine
                 c.started = true;
                 Call(c, "Start");
             }
-            if (name != null && !c.destroyed && c.gameObject.activeSelf)
+            if (name != null && c.gameObject.activeSelf)
             {
                 Call(c, name);
             }
