@@ -15,7 +15,8 @@ namespace UnityEngine
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
-            velocity = new Vector2(velocity.x + force.x / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1), velocity.y + force.y / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1));
+            float k = (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1) / mass;
+            velocity = new Vector2(velocity.x + force.x * k, velocity.y + force.y * k);
         }
 
         /// <summary>The force is given in the body's own axes.</summary>
