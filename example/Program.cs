@@ -80,18 +80,23 @@ public static class Host
         return false;
     }
 
-    /// <summary>The screen: the scene's name, then each active object's texts and enabled images' fills.</summary>
+    /// <summary>The screen: the scene's name, then each active object's place and turn, its texts,
+    /// enabled images' fills and playing sounds.</summary>
     static void Show()
     {
         Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
         foreach (GameObject go in SceneManager.GetActiveScene().GetRootGameObjects().Where(o => o.activeSelf))
         {
+            Vector3 at = go.transform.position;
+            float angle = go.transform.rotation.eulerAngles.z;
             var parts = go.GetComponents<Text>().Select(t => t.text).Concat(go.GetComponents<TMP_Text>().Select(t => t.text)).Where(t => t != string.Empty)
-                .Concat(go.GetComponents<Image>().Where(i => i.enabled).Select(i => "fill " + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture)));
-            if (parts.Any())
-            {
-                Console.WriteLine(go.name + ": " + string.Join(" | ", parts));
-            }
+                .Concat(go.GetComponents<Image>().Where(i => i.enabled).Select(i => "fill " + Format(i.fillAmount)))
+                .Concat(go.GetComponents<AudioSource>().Where(a => a.isPlaying).Select(a => "pitch " + Format(a.pitch) + " volume " + Format(a.volume)));
+            string place = go.name + ": at " + Format(at.x) + ", " + Format(at.y) + (angle != 0 ? " angle " + Format(angle) : string.Empty);
+            Console.WriteLine(string.Join(" | ", parts.Prepend(place)));
         }
     }
+
+    /// <summary>At most two decimals, and no "-0".</summary>
+    static string Format(float value) => (MathF.Round(value, 2) + 0f).ToString("0.##", CultureInfo.InvariantCulture);
 }

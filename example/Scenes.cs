@@ -51,6 +51,14 @@ public static class Scenes
         return image;
     }
 
+    /// <summary>A closed UI panel: its background image.</summary>
+    static GameObject Panel(string name)
+    {
+        var go = Img(name).gameObject;
+        go.SetActive(false);
+        return go;
+    }
+
     static Collider2D Collider(GameObject go, bool trigger = false)
     {
         var collider = go.AddComponent<Collider2D>();
@@ -147,10 +155,10 @@ public static class Scenes
         finish.AddComponent<FinalSignal>();
 
         var game = Add<GameControl>("GameControl");
-        game.gamePauseBg = Obj("GamePausePanel", active: false);
-        game.arrestedBg = Obj("ArrestedPanel", active: false);
-        game.arrestedBgWithWatchVideoButton = Obj("ArrestedWithVideoPanel", active: false);
-        game.timeoutBg = Obj("TimeoutPanel", active: false);
+        game.gamePauseBg = Panel("GamePausePanel");
+        game.arrestedBg = Panel("ArrestedPanel");
+        game.arrestedBgWithWatchVideoButton = Panel("ArrestedWithVideoPanel");
+        game.timeoutBg = Panel("TimeoutPanel");
         game.purchaseBg = Obj("PurchasePanel", active: false);
         game.purchaseTipsText = game.purchaseBg.AddComponent<Text>();
         game.gameWinBg = Obj("GameWinPanel", active: false);
