@@ -265,7 +265,15 @@ public class GameControl : MonoBehaviour
 
         Pause();
         
-        arrestedBg.SetActive(true);
+        // A rescue is offered with the video button until one has been used.
+        if (isRescueUsed)
+        {
+            arrestedBg.SetActive(true);
+        }
+        else
+        {
+            arrestedBgWithWatchVideoButton.SetActive(true);
+        }
     }
 
     public void TimeOut()
@@ -552,6 +560,7 @@ public class GameControl : MonoBehaviour
 
         PolicePool.singleton.ClearAllPolice();
         arrestedBg.SetActive(false);
+        arrestedBgWithWatchVideoButton.SetActive(false);
         
         // Resumes the game under the arrested panel that Arrested showed, now hidden.
         Time.timeScale = timeScale;

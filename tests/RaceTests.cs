@@ -56,9 +56,9 @@ public class RaceTests : GameTest
         Assert.All(Police(), p => Assert.True(p.transform.position.x < 0));
         Run("tap GameControl BeginRace", "wait 2.5");
         Assert.True(Find("ProcessBar").activeSelf);
-        Assert.False(Find("ArrestedPanel").activeSelf);
+        Assert.False(Find("ArrestedWithVideoPanel").activeSelf);
         Run("wait 3");
-        Assert.True(Find("ArrestedPanel").activeSelf);
+        Assert.True(Find("ArrestedWithVideoPanel").activeSelf);
         Assert.Equal(0, Time.timeScale);
     }
 

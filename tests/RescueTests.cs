@@ -8,16 +8,18 @@ using Xunit;
 
 public class RescueTests : GameTest
 {
-    /// <summary>The nearest police car drives up to the standing taxi and the arrest bar fills.</summary>
-    static void Arrest()
+    /// <summary>The nearest police car drives up to the standing taxi and the arrest bar fills; until a
+    /// rescue is used, the panel offers the video.</summary>
+    static void Arrest(string panel = "ArrestedWithVideoPanel")
     {
         Run("tap GameControl BeginRace", "wait 6");
-        Assert.True(Find("ArrestedPanel").activeSelf);
+        Assert.True(Find(panel).activeSelf);
     }
 
     static void AssertReleased()
     {
         Assert.False(Find("ArrestedPanel").activeSelf);
+        Assert.False(Find("ArrestedWithVideoPanel").activeSelf);
         Assert.Equal(1, Time.timeScale);
     }
 
@@ -36,6 +38,10 @@ public class RescueTests : GameTest
         var police = SceneManager.GetActiveScene().GetRootGameObjects().Where(o => o.name == "Police(Clone)");
         Assert.Equal(5, police.Count());
         Assert.All(police, p => Assert.True(p.transform.position.x <= Find("Car").transform.position.x - 15));
+
+        // The rescue is used: the next arrest no longer offers the video.
+        Arrest("ArrestedPanel");
+        Assert.False(Find("ArrestedWithVideoPanel").activeSelf);
     }
 
     [Fact]
@@ -46,7 +52,7 @@ public class RescueTests : GameTest
         Run("tap GameControl GameRescueByMoney");
         Assert.True(Find("PurchasePanel").activeSelf);
         Assert.Equal("Buy 24 coins.($0.99)", Get<Text>("PurchasePanel").text);
-        Assert.True(Find("ArrestedPanel").activeSelf);
+        Assert.True(Find("ArrestedWithVideoPanel").activeSelf);
     }
 
     [Fact]
