@@ -3,6 +3,7 @@ using UnityEngine;
 public class Gift : MonoBehaviour
 {
     public int giftType;
+    private bool isTaken = false;
     // Start is called before the first frame update
     void Start()
     {
@@ -17,13 +18,14 @@ public class Gift : MonoBehaviour
 
     /// <summary>
     /// Any trigger contact removes the gift. Destroy takes effect at the end of the frame, so the
-    /// reward code below still runs.
+    /// reward code below still runs, once only when the body and a wheel enter in the same step.
     /// </summary>
     private void OnTriggerEnter2D(Collider2D other)
     {
         Destroy(gameObject);
-        if(other.GetComponent<CarController>() != null || other.GetComponent<FrontWheelController>() != null || other.GetComponent<BackWheelController>() != null)
+        if(!isTaken && (other.GetComponent<CarController>() != null || other.GetComponent<FrontWheelController>() != null || other.GetComponent<BackWheelController>() != null))
         {
+            isTaken = true;
             // Type 1 adds a missile and type 2 adds a jump. Any other value only removes the gift.
             if(giftType == 1)
             {

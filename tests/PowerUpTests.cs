@@ -14,7 +14,7 @@ public class PowerUpTests : GameTest
     public void GiftsAddAMissileOrAJumpWithTheGiftSound()
     {
         Play();
-        Run("touch Car MissileGift", "touch FrontWheel JumpGift", "wait 0.02");
+        Run("touch Car MissileGift", "touch FrontWheel JumpGift", "touch BackWheel JumpGift", "wait 0.02");
         Assert.Equal(1, GameControl.singleton.missileAmount);
         Assert.Equal(1, GameControl.singleton.upAmount);
         Assert.Equal(2, Regex.Matches(Printed(), "sound: GiftSound").Count);
