@@ -107,7 +107,8 @@ public class RoadPool : MonoBehaviour
 		{
 			float xI = roads[i].transform.position.x;
 
-			if (xI < taxi.transform.position.x - 37.2f * (roadPoolSize - 1))
+			// Once the road indexes are used up, passed pieces stay where they are.
+			if (xI < taxi.transform.position.x - 37.2f * (roadPoolSize - 1) && (runMode == 0 || roadIndexFlag < roadIndexes.Length))
 			{
 				Destroy(roads[i]);
 				float roadIndexIPingPong = Mathf.PingPong((float)(i - 1), (float)roadPoolSize);

@@ -23,6 +23,11 @@ public class RoadTests : GameTest
         Engine.Frame();
 
         Assert.Equal(new[] { 186, 223.2, 260.4, 297.6, 334.8 }, Roads().Select(o => Math.Round(o.transform.position.x, 1)));
+
+        // Past the 200th piece nothing is laid and the last pieces stay.
+        Find("Car").transform.position = new Vector3(10000, 0, 0);
+        Engine.Wait(1);
+        Assert.Equal(5, Roads().Length);
     }
 
     [Fact]
