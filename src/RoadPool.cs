@@ -54,7 +54,7 @@ public class RoadPool : MonoBehaviour
 				Vector2 roadPositionI = new Vector2(roadPoolPosition.x + 37.2f * i, roadPoolPosition.y);
 				roads[i] = Instantiate(roadPrefabs[roadIndexTemp], roadPositionI, Quaternion.identity);
 
-				roadIndexFlag = i;
+				roadIndexFlag = i + 1;
 			}
 		}
 
