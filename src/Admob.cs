@@ -74,9 +74,10 @@ public class Admob : MonoBehaviour {
 
     public void RequestRewardBasedVideo()
     {
-        // The SDK hands back one shared reward video object on every call, so handlers are added
-        // to that same object each time this runs.
+        // The SDK hands back one shared reward video object on every call, so the handlers this
+        // object added before are taken off before they are added again.
         this.rewardBasedVideoAd = RewardBasedVideoAd.Instance;
+        RemoveRewardBasedVideoHandlers();
 
         // Called when an ad request has successfully loaded
         this.rewardBasedVideoAd.OnAdLoaded += HandleRewardBasedVideoLoaded;
@@ -98,6 +99,26 @@ public class Admob : MonoBehaviour {
 
         // Load the rewarded video ad with the request
         this.rewardBasedVideoAd.LoadAd(request, rewardAdUnitId);
+    }
+
+    /// <summary>
+    /// The shared reward video outlives this scene, so it keeps none of this object's handlers.
+    /// </summary>
+    void OnDestroy() {
+        if (rewardBasedVideoAd != null) {
+            RemoveRewardBasedVideoHandlers();
+        }
+    }
+
+    void RemoveRewardBasedVideoHandlers()
+    {
+        this.rewardBasedVideoAd.OnAdLoaded -= HandleRewardBasedVideoLoaded;
+        this.rewardBasedVideoAd.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad;
+        this.rewardBasedVideoAd.OnAdOpening -= HandleRewardBasedVideoOpened;
+        this.rewardBasedVideoAd.OnAdStarted -= HandleRewardBasedVideoStarted;
+        this.rewardBasedVideoAd.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+        this.rewardBasedVideoAd.OnAdClosed -= HandleRewardBasedVideoClosed;
+        this.rewardBasedVideoAd.OnAdLeavingApplication -= HandleRewardBasedVideoLeftApplication;
     }
 
     /// <summary>

@@ -240,7 +240,7 @@ namespace UnityEngine
         }
 
         /// <summary>Runs one frame: a pending scene load, Start, FixedUpdate and physics, Update, due
-        /// invokes and coroutines, then the frame's destroys.</summary>
+        /// invokes and coroutines, then the frame's destroys (OnDestroy for each awoken behaviour).</summary>
         public static void Frame()
         {
             List<Action> actions = nextFrame;
@@ -338,6 +338,7 @@ namespace UnityEngine
             if (go != null)
             {
                 objects.Remove(go);
+                go.components.Where(c => c.awoken).ToList().ForEach(c => Call(c, "OnDestroy"));
                 go.components.ForEach(c => c.destroyed = true);
             }
             o.destroyed = true;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -15,6 +16,8 @@ public class RescueTests : GameTest
         Run("tap GameControl BeginRace", "wait 6");
         Assert.True(Find(panel).activeSelf);
     }
+
+    static IEnumerable<GameObject> Police() => SceneManager.GetActiveScene().GetRootGameObjects().Where(o => o.name == "Police(Clone)");
 
     static void AssertReleased()
     {
@@ -35,7 +38,7 @@ public class RescueTests : GameTest
         Assert.Equal(0, LevelData.singleton.GetCoins());
         AssertReleased();
         Engine.Frame();
-        var police = SceneManager.GetActiveScene().GetRootGameObjects().Where(o => o.name == "Police(Clone)");
+        var police = Police();
         Assert.Equal(5, police.Count());
         Assert.All(police, p => Assert.True(p.transform.position.x <= Find("Car").transform.position.x - 15));
 
@@ -56,13 +59,20 @@ public class RescueTests : GameTest
     }
 
     [Fact]
-    public void ARewardedVideoReleasesTheCar()
+    public void ARewardedVideoReleasesTheCarOnceEachTime()
     {
         Play();
-        Arrest();
-        Run("tap GameControl GameRescueByWatchMovie");
-        Assert.Contains("ad shown: reward video", Printed());
-        AssertReleased();
+        Load("Level1");
+        foreach (string panel in new[] { "ArrestedWithVideoPanel", "ArrestedPanel" })
+        {
+            Arrest(panel);
+            Run("tap GameControl GameRescueByWatchMovie");
+            Assert.Contains("ad shown: reward video", Printed());
+            AssertReleased();
+            // One release places five police cars behind; the five it replaces go at the frame's end.
+            Assert.Equal(10, Police().Count());
+            Engine.Frame();
+        }
     }
 
     [Fact]
