@@ -20,9 +20,10 @@ public class Move : MonoBehaviour
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        // Platforms that do not start on their own begin moving at the first collision; each later
-        // collision starts another tween.
+        // Platforms that do not start on their own begin moving at the first collision and then
+        // move as one that did; later collisions start nothing.
         if (!startAwake) {
+            startAwake = true;
             iTween.MoveBy(gameObject, iTween.Hash("x", moveX, "y", moveY, "time", duringTime, "easeType", "linear", "loopType", "pingPong", "delay", .1));
         }
     }

@@ -31,7 +31,8 @@ public class SceneryTests : GameTest
         Run("touch Car LiftPlatform", "wait 1.1");
         Assert.Equal(1.5f, Y("LiftPlatform"), 1);
 
-        Run("wait 1");
+        Run("touch Car LiftPlatform", "wait 1");
+        Assert.Equal(3, Y("LiftPlatform"), 1);
         Assert.Equal(5, Y("Basketball"));
         Run("touch Car WakeUpTrigger", "wait 2");
         Assert.Equal(0, Y("Basketball"));
