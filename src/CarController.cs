@@ -47,7 +47,7 @@ public class CarController : MonoBehaviour
     bool isDisabled;
 
     /// <summary>
-    /// Furthest x reached so far. It starts at 0, so no points come before the car passes x = 0.
+    /// Furthest x scored so far. It starts at 0, so no points come before the car passes x = 0.
     /// </summary>
     float runDistance;
 
@@ -138,10 +138,10 @@ public class CarController : MonoBehaviour
             // Score
             if (rb2d.transform.position.x > runDistance) {
                 // Only new ground scores, at 10 points per unit. For example, moving from x 12.0
-                // to 12.34 adds round(3.4) = 3. Backing up and driving forward again scores
-                // nothing.
+                // to 12.34 adds round(3.4) = 3, and the 0.04 left over counts toward the next step.
+                // Backing up and driving forward again scores nothing.
                 int runScore = Mathf.RoundToInt((rb2d.transform.position.x - runDistance) * 10);
-                runDistance = rb2d.transform.position.x;
+                runDistance += runScore / 10f;
 
                 // Without a GameControl, distance is still tracked but no score is sent.
                 if (GameControl.singleton) {
