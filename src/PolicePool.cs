@@ -112,8 +112,11 @@ public class PolicePool : MonoBehaviour
 	{
 		for (int i = 0; i < policePoolSize; i++)
 		{
-			PoliceController policeController = polices[i].GetComponent<PoliceController>();
-			policeController.PauseSiren();
+			if (polices[i] != null)
+			{
+				PoliceController policeController = polices[i].GetComponent<PoliceController>();
+				policeController.PauseSiren();
+			}
 		}
 	}
 
@@ -121,8 +124,11 @@ public class PolicePool : MonoBehaviour
 	{
 		for (int i = 0; i < policePoolSize; i++)
 		{
-			PoliceController policeController = polices[i].GetComponent<PoliceController>();
-			policeController.PlaySiren();
+			if (polices[i] != null)
+			{
+				PoliceController policeController = polices[i].GetComponent<PoliceController>();
+				policeController.PlaySiren();
+			}
 		}
 	}
 
