@@ -37,7 +37,7 @@ public class AdManager : MonoBehaviour {
 	}
 
     IEnumerator GetText() {
-        UnityWebRequest www = UnityWebRequest.Get("https://config.example/CrazyRace/PreferedAdType.jsp");
+        using UnityWebRequest www = UnityWebRequest.Get("https://config.example/CrazyRace/PreferedAdType.jsp");
         yield return www.SendWebRequest();
 
         // On a network or HTTP error the current preference is kept.

@@ -13,7 +13,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         readonly Uri uri;
         public bool isNetworkError { get; private set; }
@@ -23,6 +23,9 @@ namespace UnityEngine.Networking
         UnityWebRequest(string url) { uri = new Uri(url); }
 
         public static UnityWebRequest Get(string url) => new UnityWebRequest(url);
+
+        /// <summary>A file read holds nothing native to release.</summary>
+        public void Dispose() { }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
