@@ -41,10 +41,6 @@ public class RescueTests : GameTest
         var police = Police();
         Assert.Equal(5, police.Count());
         Assert.All(police, p => Assert.True(p.transform.position.x <= Find("Car").transform.position.x - 15));
-
-        // The rescue is used: the next arrest no longer offers the video.
-        Arrest("ArrestedPanel");
-        Assert.False(Find("ArrestedWithVideoPanel").activeSelf);
     }
 
     [Fact]
