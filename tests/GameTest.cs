@@ -61,5 +61,7 @@ public abstract class GameTest : IDisposable
 
     protected static T Get<T>(string name) => Find(name).GetComponent<T>();
 
+    protected static GameObject[] Police() => SceneManager.GetActiveScene().GetRootGameObjects().Where(o => o.name == "Police(Clone)").ToArray();
+
     protected static string SavePath => Application.persistentDataPath + "/gameInfo.dat";
 }

@@ -7,8 +7,6 @@ using Xunit;
 
 public class RaceTests : GameTest
 {
-    static GameObject[] Police() => SceneManager.GetActiveScene().GetRootGameObjects().Where(o => o.name == "Police(Clone)").ToArray();
-
     static int Score() => int.Parse(Get<TMP_Text>("ScoreText").text);
 
     [Fact]

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -16,8 +15,6 @@ public class RescueTests : GameTest
         Run("tap GameControl BeginRace", "wait 6");
         Assert.True(Find(panel).activeSelf);
     }
-
-    static IEnumerable<GameObject> Police() => SceneManager.GetActiveScene().GetRootGameObjects().Where(o => o.name == "Police(Clone)");
 
     static void AssertReleased()
     {
@@ -39,7 +36,7 @@ public class RescueTests : GameTest
         AssertReleased();
         Engine.Frame();
         var police = Police();
-        Assert.Equal(5, police.Count());
+        Assert.Equal(5, police.Length);
         Assert.All(police, p => Assert.True(p.transform.position.x <= Find("Car").transform.position.x - 15));
     }
 
@@ -66,7 +63,7 @@ public class RescueTests : GameTest
             Assert.Contains("ad shown: reward video", Printed());
             AssertReleased();
             // One release places five police cars behind; the five it replaces go at the frame's end.
-            Assert.Equal(10, Police().Count());
+            Assert.Equal(10, Police().Length);
             Engine.Frame();
         }
     }
